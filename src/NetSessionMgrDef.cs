@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Proxy.Mono.Utility;
 using Proxy.Mono.Utility.EvvorioCom;
-using Proxy.Mono.Utility.EvvorioPlatformInfo;
 
 namespace Proxy.Mono.Transport.EvvorioNetClient
 {

@@ -625,6 +625,23 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 			{
 			}
 		}
+
+		/// <summary>
+		/// Gives a task that ends with the task, or is cancelled when the token fires.
+		/// </summary>
+		public static Task Attach(this Task task, CancellationToken cancellationToken)
+		{
+			return task.WaitAsync(cancellationToken);
+		}
+
+		/// <summary>
+		/// Gives a task that ends with the task, or throws TimeoutException when the time runs out;
+		/// -1 ms never times out.
+		/// </summary>
+		public static Task TimeoutAfter(this Task task, TimeSpan timeout)
+		{
+			return task.WaitAsync(timeout);
+		}
 	}
 
 	public class ProtocolAndPort

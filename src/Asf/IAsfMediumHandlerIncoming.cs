@@ -1,0 +1,9 @@
+namespace Proxy.Mono.Transport.EvvorioNetClient.Asf
+{
+    /// <summary>
+    /// Handles an incoming medium.
+    /// </summary>
+    public interface IAsfMediumHandlerIncoming
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Proxy.Mono.Transport.Security
+{
+    /// <summary>
+    /// The cryptography a connection is created with.
+    /// </summary>
+    public interface ICryptoV6
+    {
+    }
+}
