@@ -91,11 +91,6 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
         {
             get
             {
-                // An empty name reports 21, while Serialize still writes 22 bytes (20 plus a
-                // two-byte UTF-16 null).
-                if (PackageName.Length == 0)
-                    return 21;
-
                 // Example: "ab" plus the terminator is 6 bytes in UTF-16, so the size is 26.
                 return 20 + Encoding.Unicode.GetBytes(PackageName + "\0").Length;  // Need to include the null at the end.
             }

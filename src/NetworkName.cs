@@ -18,9 +18,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
         public NetworkName(NetworkName nn)
         {
             this.networknameTemplate = nn.networknameTemplate;
-            // The copy gets its own table but with the default comparer, so later
-            // SetMacroSubstitution calls on it match keys by case.
-            this.networkNameMacroSubstitutions_ = new Dictionary<string, string>(nn.networkNameMacroSubstitutions_);
+            this.networkNameMacroSubstitutions_ = new Dictionary<string, string>(nn.networkNameMacroSubstitutions_, new NoCaseComparer());
         }
 
         public void SetTemplate(string template)
