@@ -28,5 +28,19 @@ namespace EvvorioNetClient.Tests
             Assert.Throws<UnknownProtocolException>(() => process.StartReverseConnection("carrier-pigeon", 5000,
                 "app", "@127.0.0.1", "ref", "item", default, default, 1, null, null, false, false));
         }
+
+        [Fact]
+        public void NewApplicationsReachSubscribersButNullDoesNot()
+        {
+            var server = new ServerApplication("viewer");
+            var received = new List<(string, ClientApplication)>();
+            server.NewApplication += (id, application) => received.Add((id, application));
+            var client = new ClientApplication();
+
+            server.NotifyNewApplication("id-1", client);
+            server.NotifyNewApplication("id-2", null);
+
+            Assert.Equal(new[] { ("id-1", client) }, received);
+        }
     }
 }
