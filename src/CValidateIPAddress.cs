@@ -129,8 +129,8 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 				}
 			}
 
-			// Exactly four groups are required; "1.2.3" and "1.2.3.4.5" both fail.
-			if (bytes_count != 4)
+			// Exactly four groups and three dots are required; "1.2.3", "1.2.3.4.5" and "1.2.3.4." fail.
+			if (bytes_count != 4 || dot_count != 3)
 			{
 				return (false, "");
 			}

@@ -142,10 +142,11 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
             // it separately.
             var bufferIsEmptyEventTask = bufferIsEmptyEventAsync.WaitAsync().Attach(cancellationToken);
 
-            // If the token fires, the attached task finishes first and cancellation is logged as a
-            // finished flush, but the task's exception is never observed.
+            // If the token fires, the attached task finishes first and awaiting it throws
+            // OperationCanceledException.
             if (bufferIsEmptyEventTask == await Task.WhenAny(bufferIsEmptyEventTask, cancellationEventAsync.WaitAsync()))
             {
+                await bufferIsEmptyEventTask;
                 Log.WriteDebug(LogBits.CONNECTING, "FlushAsync finished ( currentSize={0} )", currentSize);
             }
             else
@@ -367,8 +368,8 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
                     {
                         try
                         {
-                            // If the token is cancelled, the attached task faults and is never
-                            // awaited, so the loop simply tries the write again.
+                            // If the token is cancelled, the attached task ends first and
+                            // awaiting it throws OperationCanceledException.
                             Task dataReadEventTask = dataReadEventAsync.WaitAsync().Attach(cancellationToken);
                             Task cancellationEventTask = cancellationEventAsync.WaitAsync();
                             if (cancellationEventTask == await Task.WhenAny(dataReadEventTask, cancellationEventTask))
@@ -376,6 +377,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
                                 Log.WriteInfo(LogBits.CONNECTING, "Write cancelled ( bytesLeft={0} )", bytesLeft);
                                 return;
                             }
+                            await dataReadEventTask;
                         }
                         finally
                         {
@@ -401,6 +403,18 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
         public override void SetLength(long value)
         {
             throw new NotSupportedException();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                dataWrittenEvent.Dispose();
+                dataReadEvent.Dispose();
+                bufferIsEmptyEvent.Dispose();
+                cancellationEvent.Dispose();
+            }
+            base.Dispose(disposing);
         }
         
         #region Private Methods

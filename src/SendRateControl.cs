@@ -76,11 +76,12 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
             int TimeToWaitMs = CalculateTimeAndTokensForData(dataSize);
             if (TimeToWaitMs == 0)
                 return true;
-            // If the token is cancelled, the attached delay finishes first and counts as done
-            // waiting, so the method returns true.
+            // If the token is cancelled, the attached delay finishes first; awaiting it throws
+            // OperationCanceledException.
             Task DelayTask = Task.Delay(TimeToWaitMs).Attach(cancellationToken);
             if (DelayTask != await Task.WhenAny(DelayTask, cancellationEventAsync.WaitAsync()))
                 return false;
+            await DelayTask;
             return true;
         }
 

@@ -48,6 +48,7 @@ namespace EvvorioNetClient.Tests
         [InlineData("1.2.3.256", false, false, "")]
         [InlineData("1.2.3.4:stn", true, false, "")]
         [InlineData("1..2.3", false, false, "")]
+        [InlineData("1.2.3.4.", false, false, "")]
         public void FindIPv4InString_FindsTheLeadingAddress(string text, bool inclusive, bool valid, string span)
         {
             Assert.Equal((valid, span), CValidateIPAddress.FindIPv4InString(text, inclusive));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Proxy.Mono.Transport.EvvorioNetClient;
 using Xunit;
@@ -96,6 +97,24 @@ namespace EvvorioNetClient.Tests
             stream.Write(new byte[100 * 240], 0, 100 * 240);
             await stream.WriteAsync(new byte[100 * 240], 0, 100 * 240);
             Assert.Equal(30 * 240, stream.Length);
+        }
+
+        [Fact]
+        public async Task ACancelledTokenEndsAsyncWritesAndFlushes()
+        {
+            var paced = new RingBufferStream(0x4000);
+            paced.SetBandwidth(24000);
+            paced.Write(new byte[30 * 240], 0, 30 * 240);
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(
+                () => paced.WriteAsync(new byte[20 * 240], 0, 20 * 240, new CancellationToken(true)));
+            Assert.Equal(30 * 240, paced.Length);
+
+            var stream = new RingBufferStream(64);
+            var cancel = new CancellationTokenSource(50);
+            Task write = stream.WriteAsync(Data, 0, 100, cancel.Token);
+            Assert.Same(write, await Task.WhenAny(write, Task.Delay(5000)));
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => write);
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() => stream.FlushAsync(cancel.Token));
         }
 
         [Fact]
