@@ -1,8 +1,4 @@
-using System.Runtime.Serialization.Json;
-
 using Proxy.Mono.Utility.EvvorioCom;
-using Proxy.Mono.Utility.EvvorioLog;
-using Proxy.Mono.Transport.Security;
 using Proxy.Mono.Transport.EvvorioNetClient.Asf;
 
 namespace Proxy.Mono.Transport.EvvorioNetClient

@@ -1,7 +1,6 @@
 using System;
 
 using Proxy.Mono.Utility.EvvorioLog;
-using Proxy.Mono.Utility.EvvorioCom;
 
 namespace Proxy.Mono.Transport.EvvorioNetClient
 {

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 
-using Proxy.Mono.Utility;
-using Proxy.Mono.Utility.EvvorioCom;
 using Proxy.Mono.Utility.EvvorioLog;
 
 namespace Proxy.Mono.Transport.EvvorioNetClient

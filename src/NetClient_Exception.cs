@@ -1,4 +1,3 @@
-using Proxy.Mono.Transport.EvvorioNetClient.NetSessionMgrDef;
 using System;
 using Proxy.Mono.Utility.EvvorioCom;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Proxy.Mono.Utility;
 using Proxy.Mono.Utility.EvvorioCom;
 
 namespace Proxy.Mono.Transport.EvvorioNetClient

@@ -1,7 +1,3 @@
-using System;
-using System.Security.Cryptography.X509Certificates;
-using System.Security.Cryptography;
-
 namespace Proxy.Mono.Transport.EvvorioNetClient
 {
 	public class ProductKnowledge

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 
-using Proxy.Mono.Utility.EvvorioLog;
 using Nito.AsyncEx;
 
 namespace Proxy.Mono.Transport.EvvorioNetClient

@@ -1,4 +1,3 @@
-using Proxy.Mono.Transport.EvvorioNetClient;
 using System;
 
 namespace Proxy.Mono.Transport.EvvorioNetClient

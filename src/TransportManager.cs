@@ -1,6 +1,4 @@
-using Nito.AsyncEx;
 using Proxy.Mono.Utility.EvvorioCom;
-using Proxy.Mono.Utility.EvvorioLog;
 
 namespace Proxy.Mono.Transport.EvvorioNetClient
 {

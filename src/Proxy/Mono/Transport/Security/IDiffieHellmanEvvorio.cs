@@ -1,5 +1,3 @@
-using System.Linq;
-
 namespace Proxy.Mono.Transport.Security
 {
     /// <summary>
