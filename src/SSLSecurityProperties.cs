@@ -62,11 +62,11 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
                 case SslProtocols.Ssl3:
                     return "SSL 3.0";
 
-#pragma warning disable CS0612 // Type or member is obsolete
+#pragma warning disable CS0618 // Type or member is obsolete
                 // Default is the combined Ssl3 | Tls flag value. It only matches that exact
                 // combination and is kept under the obsolete-warning suppression.
                 case SslProtocols.Default:
-#pragma warning restore CS0612 // Type or member is obsolete
+#pragma warning restore CS0618 // Type or member is obsolete
                     return "SSL 3.0 / TLS 1.0";
 
                 case SslProtocols.Tls:
