@@ -20,7 +20,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
         public SendRateControl()
         {
             Inited = false;
-            CurrentBandwidth = -1;
+            CurrentBandwidth = BandwidthDef.UNRESTRICTED_BANDWIDTH;
         }
 
         public void Init(int currentBandwidth,int chunkSize = DEFAULT_CHUNK_SIZE, int fillRate = DEFAULT_BUCKET_FILL_RATE)
@@ -31,7 +31,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
                 ChunkSize = chunkSize;
                 FillRate = fillRate;
 
-                if (CurrentBandwidth == -1)
+                if (CurrentBandwidth == BandwidthDef.UNRESTRICTED_BANDWIDTH)
                 {
                     TokensInTheBucket = 0;
                     Timestamp = DateTime.MinValue;
@@ -88,7 +88,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
         {
             lock(ThisLock) // Not expected to wait - but just in case
             {
-                if (!Inited || CurrentBandwidth == -1)
+                if (!Inited || CurrentBandwidth == BandwidthDef.UNRESTRICTED_BANDWIDTH)
                     return 0;
 
                 // Tokens are counted even when this call ends up waiting.
