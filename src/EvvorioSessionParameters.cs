@@ -72,7 +72,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
             Log.WriteInfo(LogBits.CONNECTING, "Serialize capabilities: 0x{0:x8}, sigBufferSize: {1}, maxMessageSize: {2}, funkCapabilities: 0x{3:x8}, BinarySize: {4}.",
                 Capabilities, SigBufferSize, MaxMessageSize, FunkCapabilities, BinarySize);
             
-            Writer.Write((ushort)SESSION_PARAMETERS_SERIALIZATION_SENTINAL);
+            Writer.Write(SESSION_PARAMETERS_SERIALIZATION_SENTINAL);
             // The size written must equal the bytes that follow, or BuildFromReader reads the
             // wrong number of name bytes.
             Writer.Write((ushort)BinarySize);

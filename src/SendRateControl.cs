@@ -42,7 +42,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
                 {                    
                     // Example: 24000 bytes/s with 240-byte chunks gives 100 tokens/s, a 10 ms
                     // slot, and a 30-token bucket at 300 ms.
-                    double TokensInSec = (double)CurrentBandwidth / (double)ChunkSize;
+                    double TokensInSec = (double)CurrentBandwidth / ChunkSize;
                     OneTokenTimeslotMs = 1000 / TokensInSec;
                     // The bucket starts full, so the first burst goes out without waiting.
                     TokensInTheBucket = TokensCapacity = (int)Math.Floor(TokensInSec/(1000.0/FillRate));
@@ -95,7 +95,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
                 AccumulateNewTokens(); 
 
                 // Rounded up, so a 1-byte write still uses a whole token.
-                int TokensToDecrement = (int)Math.Ceiling((double)dataSize/(double)ChunkSize);
+                int TokensToDecrement = (int)Math.Ceiling((double)dataSize/ChunkSize);
 
                 if (TokensInTheBucket >= TokensToDecrement)
                 {
