@@ -65,8 +65,8 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 		{
 			// Both indexes stay -1 until a helper finds a match, and -1 always means no valid IPv6
 			// part was found.
-			int start = -1;
-			int end = -1;
+			int posIpv6End = -1;
+			int posPostfixEnd = -1;
 
 			// Rule 4 says not to use zone ids.  It is up to the implementer
 			// to decide which usage they want to adopt.
@@ -74,19 +74,19 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 				if (strIPv6Address.Contains("%")) return false;
 
 			// Find the end of the longest possible IPv6 string
-			start = CValidateIPAddress.FindValidIPv6End(strIPv6Address);
+			posIpv6End = CValidateIPAddress.FindValidIPv6End(strIPv6Address);
 
-			// Validate that the remainder may have an IPv4 address
-			if (start != -1 && start >= 1 && start + 1 < strIPv6Address.Length - 1)
-				end = CValidateIPAddress.FindValidIPv6Postfix(strIPv6Address, start + 1);
+			// Validate that the remainder may have a prefix length or zone suffix
+			if (posIpv6End != -1 && posIpv6End >= 1 && posIpv6End + 1 < strIPv6Address.Length - 1)
+				posPostfixEnd = CValidateIPAddress.FindValidIPv6Postfix(strIPv6Address, posIpv6End + 1);
 				
-			// If we found an IPv4 address at the tail,
+			// If we found a suffix at the tail,
 			//  the entire IP address is represented in the string
-			if (end != -1) return end == strIPv6Address.Length - 1;
+			if (posPostfixEnd != -1) return posPostfixEnd == strIPv6Address.Length - 1;
 
-			// We didn't find an IPv4 address at the tail.
+			// We didn't find a suffix at the tail.
 			// We succeed if the entire remainder is an IPv6 address
-			return start != -1 && start == strIPv6Address.Length - 1;
+			return posIpv6End != -1 && posIpv6End == strIPv6Address.Length - 1;
 		}
 
 		/// <summary>
@@ -103,10 +103,8 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 			string strIPv4;
 			int iEndBracket;
 			string strIPv6;
-			int iStationDelimiterEndex;
-			bool bValidIPv6Address;
+			int iStationDelimiterAfterBracketIndex;
 			int iStationDelimiterIndex; 
-			string strIPv6WithoutBrackets;
 			(bool valid, string span) findResult ;
 
 			// Both outputs are set first so every return path, including the empty-input one,
@@ -153,17 +151,16 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 				if (strSpecifier.IndexOf("[") <= iEndBracket)
 				{
 					strIPv6 = strSpecifier.Substring((strSpecifier.IndexOf("[") + 1), iEndBracket - strSpecifier.IndexOf("[") - 1);
-					bValidIPv6Address = StringIsIPv6Address(strIPv6);
-					if (bValidIPv6Address)
+					if (StringIsIPv6Address(strIPv6))
 					{
 						int iStationDelimiterStartIndex = iEndBracket + 1;
 						// The station delimiter is searched only after the closing bracket, so
 						// colons inside the IPv6 literal are never taken as the delimiter.
-						iStationDelimiterEndex = strSpecifier.IndexOf(delimiter, iStationDelimiterStartIndex);
-						if (iStationDelimiterEndex == -1)
-							iStationDelimiterEndex = strSpecifier.Length;
-						if (iStationDelimiterEndex < strSpecifier.Length)
-							stationName = strSpecifier.Substring(iStationDelimiterEndex + 1);
+						iStationDelimiterAfterBracketIndex = strSpecifier.IndexOf(delimiter, iStationDelimiterStartIndex);
+						if (iStationDelimiterAfterBracketIndex == -1)
+							iStationDelimiterAfterBracketIndex = strSpecifier.Length;
+						if (iStationDelimiterAfterBracketIndex < strSpecifier.Length)
+							stationName = strSpecifier.Substring(iStationDelimiterAfterBracketIndex + 1);
 						// The brackets are put back so that a later ":port" cannot be confused
 						// with the address.
 						return "[" + strIPv6 + "]";
@@ -184,9 +181,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 					stationName = strSpecifier.Substring(iStationDelimiterIndex + 1);			
 				// Bracketless IPv6 addresses are returned with brackets so callers get one form
 				// for every IPv6 result.
-				strIPv6WithoutBrackets = "[" + findResult.span + "]";
-
-				return strIPv6WithoutBrackets;
+				return "[" + findResult.span + "]";
 			}
 
 			// Anything that is neither IPv4 nor IPv6 is returned whole, with any ":port" or
