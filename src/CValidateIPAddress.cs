@@ -9,7 +9,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 		/// </summary>
 		public static(bool, string) FindIPv6InString(string inputStr, bool bInclusive = false)
 		{
-			long desPostfix = 0;
+			long postfix = 0;
 			int posIpv6End = -1;
 			int posPostfixEnd = -1;
 
@@ -25,8 +25,8 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 			// skipped.
 			if(posPostfixMark < inputStr.Length - 1)
             {
-				char PostfixStart = inputStr[posPostfixMark];
-				if (PostfixStart == '/' || PostfixStart == '%')
+				char postfixMarkChar = inputStr[posPostfixMark];
+				if (postfixMarkChar == '/' || postfixMarkChar == '%')
                 {
 					int posPostfixStart = posPostfixMark + 1;
 					while (posPostfixStart < inputStr.Length && char.IsDigit(inputStr[posPostfixStart]))
@@ -35,10 +35,10 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
                     }
 					if(posPostfixStart > posPostfixMark + 1)
                     {
-						desPostfix = long.Parse(inputStr.Substring(posPostfixMark + 1, posPostfixStart - posPostfixMark - 1));
+						postfix = long.Parse(inputStr.Substring(posPostfixMark + 1, posPostfixStart - posPostfixMark - 1));
 						// Suffix must be 1 to 128; otherwise it is ignored and the address ends
 						// before the mark, e.g. "a::1/200" returns "a::1".
-						if (desPostfix > 0 && desPostfix <= 128)
+						if (postfix > 0 && postfix <= 128)
                         {
 							posPostfixEnd = posPostfixStart - 1;
                         }
@@ -51,13 +51,13 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 			{
 				return (false, "");
 			}
-			string facStr = inputStr.Substring(0, posIpv6End + 1);
+			string ipv6Str = inputStr.Substring(0, posIpv6End + 1);
 			// Only one "::" is allowed; "1::2::3" is rejected.
-			int posOfSec = facStr.IndexOf("::");
-			if(posOfSec != -1)
+			int posFirstDoubleColon = ipv6Str.IndexOf("::");
+			if(posFirstDoubleColon != -1)
             {
-				int posOfLSec = facStr.LastIndexOf("::");
-				if (posOfLSec != posOfSec)
+				int posLastDoubleColon = ipv6Str.LastIndexOf("::");
+				if (posLastDoubleColon != posFirstDoubleColon)
 					return (false, "");
             }
 			return (true,inputStr.Substring(0, end));
@@ -187,11 +187,11 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 		/// </summary>
 		public static int FindValidIPv6Postfix(string inputStr, int posOfPostfixStart)
 		{
-			long postfixStr = 0;
+			long postfix = 0;
 			if(posOfPostfixStart < inputStr.Length - 1)
             {
-				char PostfixStart = inputStr[posOfPostfixStart];
-				if(PostfixStart == '/' || PostfixStart == '%')
+				char postfixMarkChar = inputStr[posOfPostfixStart];
+				if(postfixMarkChar == '/' || postfixMarkChar == '%')
                 {
 					int posPostfixStart = posOfPostfixStart + 1;
 					while(posPostfixStart < inputStr.Length && char.IsDigit(inputStr[posPostfixStart]))
@@ -200,8 +200,8 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
                     }
 					if(posPostfixStart > posOfPostfixStart + 1)
                     {
-						postfixStr = long.Parse(inputStr.Substring(posOfPostfixStart + 1, posPostfixStart - posOfPostfixStart - 1));
-						if (postfixStr > 0 && postfixStr <= 128)
+						postfix = long.Parse(inputStr.Substring(posOfPostfixStart + 1, posPostfixStart - posOfPostfixStart - 1));
+						if (postfix > 0 && postfix <= 128)
 						{
 							return posPostfixStart - 1;
 						}                        
