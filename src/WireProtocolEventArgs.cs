@@ -663,8 +663,8 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
 		public ProtocolAndPort(string protocolandport)
 		{
 			// Parses text such as "TCP|2303"; anything after a second '|' is ignored.
-			char[] seperators = { '|' };
-			string[] tokens = protocolandport.Split(seperators);
+			char[] separators = { '|' };
+			string[] tokens = protocolandport.Split(separators);
 
 			Protocol = tokens[0];
 			if (tokens.Length > 1)
