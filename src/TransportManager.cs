@@ -1,82 +1,84 @@
-using Proxy.Mono.Utility.EvvorioCom;
+using System;
+using System.Collections.Generic;
 
 namespace Proxy.Mono.Transport.EvvorioNetClient
 {
-	public class TransportConnectionAttributes
-	{
-		public TransportConnectionAttributes(PeerConnection connection, ProxyCertError certError)
-		{
-			Connection = connection;
-			CertError = certError;
-		}
+    /// <summary>
+    /// Registry of transport and listener factories keyed by protocol, plus one optional
+    /// secure-channel upgrade provider factory.
+    /// </summary>
+    public class TransportManager
+    {
+        private Dictionary<TransportProtocols, ITransportFactory> registeredTransports;
 
-		public PeerConnection Connection { get; private set; }
+        private Dictionary<TransportProtocols, ITransportListenerFactory> registeredTransportListeners;
+        private ITlsUpgradeProviderFactory TlsUpgradeProviderFactory;
 
-		public ProxyCertError CertError { get; private set; }
-	}
+        public TransportManager()
+        {
+            registeredTransports = new Dictionary<TransportProtocols, ITransportFactory>();
+            registeredTransportListeners = new Dictionary<TransportProtocols, ITransportListenerFactory>();
+        }
 
-	public class ListenerInstance
-	{
-		public ListenerInstance(TransportProtocols protocol, ITransportListener listener)
-		{
-			Protocol = protocol;
-			Listener = listener;
-		}
+        public void RegisterTransportFactory(TransportProtocols Protocol, ITransportFactory TransportFactory)
+        {
+            // Each protocol can be registered only once; a second registration throws instead of
+            // replacing the first factory.
+            if(!registeredTransports.ContainsKey(Protocol))
+                registeredTransports[Protocol] = TransportFactory;
+            else
+                throw new Exception(strings.Error_TransportAlreadyDefined);
 
-		public TransportProtocols Protocol { get; private set; }
+        }
 
-		public ITransportListener Listener { get; private set; }
+        public void RegisterTransportListenerFactory(TransportProtocols Protocol, ITransportListenerFactory TransportListenerFactory)
+        {
+            if (!registeredTransportListeners.ContainsKey(Protocol))
+                registeredTransportListeners[Protocol] = TransportListenerFactory;
+            else
+                throw new Exception(strings.Error_TransportListenerAlreadyDefined);
+        }
 
-		/// <summary>
-		/// Two instances are equal when their protocols match, whatever listener they hold, so a
-		/// set keeps at most one listener per protocol.
-		/// </summary>
-		public static bool operator ==(ListenerInstance inst1, ListenerInstance inst2)
-		{
-			if (ReferenceEquals(inst1, inst2))
-				return true;
+        /// <summary>
+        /// Replaces any earlier factory; passing null turns the upgrade provider off.
+        /// </summary>
+        public void RegisterTlsUpgradeProviderFactory(ITlsUpgradeProviderFactory tlsUpgradeProviderFactory)
+        {
+            TlsUpgradeProviderFactory = tlsUpgradeProviderFactory;
+        }
 
-			// The cast to object calls the reference comparison and avoids recursing into this
-			// operator.
-			if ((object)inst1 == null || (object)inst2 == null)
-				return false;
+        /// <summary>
+        /// Builds a new transport from the factory on every call; throws UnknownProtocolException
+        /// when the protocol has no factory.
+        /// </summary>
+        public ITransport GetTransportForProtocol(TransportProtocols Protocol)
+        {
+            if (registeredTransports.ContainsKey(Protocol))
+                return registeredTransports[Protocol].Create(Protocol);
+            else
+                throw new UnknownProtocolException();
+        }
 
-			return (inst1.Protocol == inst2.Protocol);
-		}
+        public ITransportListener GetTransportListenerForProtocol(TransportProtocols Protocol)
+        {
+            if (registeredTransportListeners.ContainsKey(Protocol))
+                return registeredTransportListeners[Protocol].Create(Protocol);
+            else
+                throw new EvvorioNetClientException(strings.Error_NoTransportListenedDefined, true);
+        }
 
-		public static bool operator !=(ListenerInstance inst1, ListenerInstance inst2)
-		{
-			return !(inst1 == inst2);
-		}
+        /// <summary>
+        /// Returns null when no upgrade provider factory has been registered.
+        /// </summary>
+        public ITlsUpgradeProvider GetTlsUpgradeProvider()
+        {
+            return TlsUpgradeProviderFactory?.Create();
+        }
 
-		public override bool Equals(object otherInst)
-		{
-
-			if (!(otherInst is ListenerInstance))
-				return false;
-			
-			// Use the operator== to do this.
-			return this == (ListenerInstance)otherInst;
-		}
-
-		/// <summary>
-		/// The hash uses only Protocol, to agree with the equality operator.
-		/// </summary>
-		public override int GetHashCode()
-		{
-			return Protocol.GetHashCode();
-		}
-	}
-
-	public class NewTransportConnection
-	{
-		public NewTransportConnection(ITransport transport, PeerConnection peer)
-		{
-			Transport = transport;
-			Peer = peer;
-		}
-
-		public ITransport Transport { get; private set; }
-		public PeerConnection Peer { get; private set; }
-	}
+        /// <summary>
+        /// Shared instance; the dictionaries have no locking, so concurrent registration is not
+        /// covered.
+        /// </summary>
+        public static TransportManager Instance = new TransportManager();
+    }
 }
