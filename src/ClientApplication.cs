@@ -43,7 +43,7 @@ namespace Proxy.Mono.Transport.EvvorioNetClient
             };
 
             TransportProtocols protocol;
-            if (!Enum.TryParse(Protocol, true, out protocol) || !Enum.IsDefined(typeof(TransportProtocols), protocol))
+            if (!Enum.TryParse(Protocol, true, out protocol))
                 throw new UnknownProtocolException();
 
             ITransport transport = TransportManager.Instance.GetTransportForProtocol(protocol);
